@@ -595,9 +595,7 @@ public class AdvancedPokerHandEvaluator : MonoBehaviour
         for (int i = 0; i < communityCards.Count; i++)
             allCards.Add(communityCards[i]);
 
-        // The evaluator's strength is assumed to be on a 0–100 scale here, yet Medium and Hard use
-        // it unscaled.
-        return PokerHandEvaluator.GetHandStrength(allCards).handStrength / 100f;
+        return PokerHandEvaluator.GetHandStrength(allCards).handStrength;
     }
 
     private string GetHandNotation(Card card1, Card card2)
