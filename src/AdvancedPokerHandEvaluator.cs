@@ -212,22 +212,19 @@ public class AdvancedPokerHandEvaluator : MonoBehaviour
 
         if (context.TournamentStage == TournamentStage.Bubble)
         {
-            // Average throws on an empty PlayerStacks list, so a bubble context needs at least one
-            // stack.
-            float avgStack = (float)context.PlayerStacks.Average();
-            float stackToBlind = context.BigBlinds / avgStack;
+            // BigBlinds is our stack in big blinds; below 15 we are the short stack.
+            float stackToBlind = context.BigBlinds;
             icmFactor *= stackToBlind < 15 ? 0.7f : 1.1f;
         }
 
         if (context.TournamentStage == TournamentStage.FinalTable)
         {
-            // Our place is found by looking for a stack equal to BigBlinds * 100; no match gives
-            // -1 and the 0.8 factor.
-            int myPlace = context.PlayerStacks.ToList().IndexOf(context.BigBlinds * 100);
+            // CurrentPlace counts from 1; third place or below, or no place set, gives 0.8.
+            int myPlace = context.CurrentPlace;
             icmFactor *= myPlace switch
             {
-                0 => 1.2f,
-                1 => 0.9f,
+                1 => 1.2f,
+                2 => 0.9f,
                 _ => 0.8f
             };
         }
