@@ -213,15 +213,13 @@ public class AdvancedPokerHandEvaluator : MonoBehaviour
         if (context.TournamentStage == TournamentStage.Bubble)
         {
             // BigBlinds is our stack in big blinds; below 15 we are the short stack.
-            float stackToBlind = context.BigBlinds;
-            icmFactor *= stackToBlind < 15 ? 0.7f : 1.1f;
+            icmFactor *= context.BigBlinds < 15 ? 0.7f : 1.1f;
         }
 
         if (context.TournamentStage == TournamentStage.FinalTable)
         {
             // CurrentPlace counts from 1; third place or below, or no place set, gives 0.8.
-            int myPlace = context.CurrentPlace;
-            icmFactor *= myPlace switch
+            icmFactor *= context.CurrentPlace switch
             {
                 1 => 1.2f,
                 2 => 0.9f,
