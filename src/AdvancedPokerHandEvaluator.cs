@@ -547,20 +547,20 @@ public class AdvancedPokerHandEvaluator : MonoBehaviour
         if (isSuited)
         {
             const float baseSuited = 0.67f;
-            float gapPenalty = (14 - rank1) * 0.01f; // Штраф за невысокую старшую карту
-            float connectivityBonus = (rank1 - rank2 - 1) * 0.02f; // Штраф за разрыв между картами
+            float highCardPenalty = (14 - rank1) * 0.01f; // Штраф за невысокую старшую карту
+            float gapPenalty = (rank1 - rank2 - 1) * 0.02f; // Штраф за разрыв между картами
 
             // Example AKs: 0.67 - 0 - 0 = 0.67; T9s: 0.67 - 0.04 - 0 = 0.63. Never below 0.45.
-            return Math.Max(0.45f, baseSuited - gapPenalty - connectivityBonus);
+            return Math.Max(0.45f, baseSuited - highCardPenalty - gapPenalty);
         }
 
         // Разномастные
         const float baseOffsuit = 0.66f;
-        float gapPenaltyOffsuit = (14 - rank1) * 0.015f;
-        float connectivityBonusOffsuit = (rank1 - rank2 - 1) * 0.025f;
+        float highCardPenaltyOffsuit = (14 - rank1) * 0.015f;
+        float gapPenaltyOffsuit = (rank1 - rank2 - 1) * 0.025f;
 
         // Example AKo: 0.66; 72o: 0.66 - 0.105 - 0.1 = 0.455, just above the 0.45 floor.
-        return Math.Max(0.45f, baseOffsuit - gapPenaltyOffsuit - connectivityBonusOffsuit);
+        return Math.Max(0.45f, baseOffsuit - highCardPenaltyOffsuit - gapPenaltyOffsuit);
     }
 
     public void TestEquityCalculator()
