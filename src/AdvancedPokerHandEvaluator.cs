@@ -595,15 +595,15 @@ public class AdvancedPokerHandEvaluator : MonoBehaviour
 
     private string GetHandNotation(Card card1, Card card2)
     {
-        var highRank = card1.Rank > card2.Rank ? card1 : card2;
-        var lowRank = card1.Rank > card2.Rank ? card2 : card1;
+        var highCard = card1.Rank > card2.Rank ? card1 : card2;
+        var lowCard = card1.Rank > card2.Rank ? card2 : card1;
         string suited = card1.Suit == card2.Suit ? "s" : "o";
 
         // Pairs carry no suited/offsuit suffix, matching entries like "AA" in the range lists.
         if (card1.Rank == card2.Rank)
             return GetRankNotation(card1.Rank) + GetRankNotation(card2.Rank);
 
-        return GetRankNotation(highRank.Rank) + GetRankNotation(lowRank.Rank) + suited;
+        return GetRankNotation(highCard.Rank) + GetRankNotation(lowCard.Rank) + suited;
     }
 
     private string GetRankNotation(Rank rank)
